@@ -1707,8 +1707,8 @@ public class Main : MonoBehaviour {
         pos.z += f;
         screen.transform.position = pos;
 
-        // Unlike the other pop-ups, the dialog's y is not moved to the camera here.
         pos = Dialog.transform.position;
+        pos.y = Camera.main.transform.position.y;
         pos.z += f;
         Dialog.transform.position = pos;
 
