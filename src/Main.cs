@@ -1035,6 +1035,9 @@ public class Main : MonoBehaviour {
 
             message = string.Empty;
             phase = history;
+
+            // Back on the out-of-AP dialog, history again names the phase that opened it.
+            if (phase == Phase_type.NotEnoughAP) { history = history_2; }
         }
     }
 
