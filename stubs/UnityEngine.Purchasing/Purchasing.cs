@@ -123,7 +123,7 @@ namespace UnityEngine.Purchasing {
 
         public void RestoreTransactions(Action<bool> callback) {
 
-            foreach (Product product in products.all.Where(p => p.hasReceipt)) {
+            foreach (Product product in products.all.Where(p => owned.Contains(p.definition.id))) {
 
                 listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
             }
