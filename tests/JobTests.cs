@@ -85,6 +85,10 @@ public class JobTests {
         Assert.Contains("Todd_Happy_0", Play.Screen);
         Assert.Contains("CONGRATULATIONS!", Play.Screen);
         Assert.Contains("YOUR SCORE :\\n1000m", Play.Screen);
+
+        Play.Do("tap 790 710");
+        Assert.Contains("facebook: photo posted: https://drive.google.com/uc?authuser=0&id=YOUR_SUCCESS_IMAGE_FILE_ID", Play.Out.ToString());
+        Assert.Contains("Phew! I've reached toilet", Play.Out.ToString());
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public static class Play {
     // A new start of the game; `again` keeps the PlayerPrefs file of the last one.
     public static void Start(bool again = false, string lang = "en_US.UTF-8") {
 
+        if (!again && Prefs != null) { File.Delete(Prefs); }
         if (!again) { Prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".json"); }
         Environment.SetEnvironmentVariable("PLAYERPREFS", Prefs);
         Environment.SetEnvironmentVariable("LANG", lang);

@@ -21,8 +21,6 @@ namespace GoogleMobileAds.Api {
     }
 
     public class AdFailedToLoadEventArgs : EventArgs {
-
-        public string Message;
     }
 
     public class Reward : EventArgs {

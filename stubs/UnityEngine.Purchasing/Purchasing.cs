@@ -11,7 +11,7 @@ namespace UnityEngine.Purchasing {
 
     public enum InitializationFailureReason { PurchasingUnavailable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public enum PurchaseFailureReason { UserCancelled }
 
