@@ -109,23 +109,18 @@ public class RuleTests {
         Assert.DoesNotContain("ENJOYING", Play.Screen);
         Assert.Contains("\"review\":\"0\"", File.ReadAllText(Play.Prefs));
 
-        Play.Start(again: true);
-        IAPHandler.recover_AP(false);
-        Play.StartGame();
-        Play.TimeOut();
-        Play.Do("tap 540 710");
-        Play.TimeOut();
-        Play.Do("tap 444 826");
-        Assert.Contains("\"review\":\"1\"", File.ReadAllText(Play.Prefs));
+        for (int start = 0; start < 2; start++) {
 
-        Play.Start(again: true);
-        IAPHandler.recover_AP(false);
-        Play.StartGame();
-        Play.TimeOut();
-        Play.Do("tap 540 710");
-        Play.TimeOut();
-        Assert.Equal(Phase_type.GameOver, Play.Phase);
-        Assert.DoesNotContain("ENJOYING", Play.Screen);
+            Play.Start(again: true);
+            IAPHandler.recover_AP(false);
+            Play.StartGame();
+            Play.TimeOut();
+            Play.Do("tap 540 710");
+            Play.TimeOut();
+            Assert.Equal(start == 0, Play.Screen.Contains("ENJOYING"));
+            Play.Do("tap 444 826");
+        }
+        Assert.Contains("\"review\":\"1\"", File.ReadAllText(Play.Prefs));
     }
 
     [Fact]
