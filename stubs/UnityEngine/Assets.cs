@@ -7,13 +7,13 @@ using System.Linq;
 
 namespace UnityEngine {
 
-    public enum FilterMode { Point, Bilinear }
+    public enum FilterMode { Point }
 
     public class Texture : Object {
 
         public int width;
         public int height;
-        public FilterMode filterMode = FilterMode.Bilinear;
+        public FilterMode filterMode;
     }
 
     public class Texture2D : Texture {
