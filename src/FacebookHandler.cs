@@ -20,6 +20,7 @@ public class FacebookHandler : MonoBehaviour {
       if (!FB.IsLoggedIn || !AccessToken.CurrentAccessToken.Permissions.Contains("publish_pages")) {
         var permissions = new List<string>(){"publish_pages"};
         FB.LogInWithPublishPermissions(permissions, AuthCallback);
+        return;
       }
 
       Uri imageUri;
@@ -110,13 +111,14 @@ public class FacebookHandler : MonoBehaviour {
 
 
   public static void AuthCallback(ILoginResult result) {
-		if ( FB.IsLoggedIn ) {
+		if ( FB.IsLoggedIn && AccessToken.CurrentAccessToken.Permissions.Contains("publish_pages") ) {
 			// AccessToken class will have session details
 			AccessToken aToken = AccessToken.CurrentAccessToken;
 			// Print current access token's granted permissions
 			foreach ( string perm in aToken.Permissions ) {
 				Debug.Log (perm);
 			}
+			share();
 		} else {
       Main.trigger1 = true;
       if (Application.systemLanguage == SystemLanguage.Korean) {

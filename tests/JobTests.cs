@@ -87,6 +87,7 @@ public class JobTests {
         Assert.Contains("YOUR SCORE :\\n1000m", Play.Screen);
 
         Play.Do("tap 790 710");
+        Play.Do("wait 0.1");
         Assert.Contains("facebook: photo posted: https://drive.google.com/uc?authuser=0&id=YOUR_SUCCESS_IMAGE_FILE_ID", Play.Out.ToString());
         Assert.Contains("Phew! I've reached toilet", Play.Out.ToString());
     }
@@ -290,6 +291,9 @@ public class JobTests {
         Assert.Equal(Phase_type.NotEnoughAP, Play.Phase);
         Assert.DoesNotContain("Purchase Failed.", Play.Screen);
         Assert.Contains("OOPS...!", Play.Screen);
+
+        Play.Do("tap 540 1800");
+        Assert.Equal(Phase_type.Title, Play.Phase);
     }
 
     [Fact]

@@ -1,8 +1,10 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity), a sign-in and social service that can't
-// be had here. Log-in grants what is asked; a photo post to /me/photos goes through with
-// publish_pages and prints as the timeline would show it.
+// be had here. Log-in grants what is asked, answering on the next frame as the log-in dialog does; a
+// photo post to /me/photos goes through with publish_pages and prints as the timeline would show it.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Facebook.Unity {
 
@@ -66,6 +68,12 @@ namespace Facebook.Unity {
 
         public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) {
 
+            Engine.coroutines.Add(LogIn(permissions, callback));
+        }
+
+        static IEnumerator LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback) {
+
+            yield return null;
             AccessToken.CurrentAccessToken = new AccessToken { Permissions = new List<string>(permissions) };
             Console.WriteLine("facebook: logged in with " + string.Join(", ", permissions));
             callback(new Result { RawResult = "{\"granted\":true}" });
