@@ -145,9 +145,9 @@ public class FacebookHandler : MonoBehaviour {
         {
             Main.trigger1 = true;
             if (Application.systemLanguage == SystemLanguage.Korean) {
-              Main.message = "포스팅에 실패하였습니다.";
+              Main.message = "Facebook에 공유하였습니다.";
             }else {
-              Main.message = "Failed to share.";
+              Main.message = "Shared to Facebook.";
             }
         }
         else

@@ -211,7 +211,7 @@ public class RateHandler : MonoBehaviour {
 					Main.trigger1 = true;
 					Destroy (gameObject);
 				}
-				if (Mathf.Abs (_touch_pos.x - Android_dialog_button [2].transform.position.x) < 0.2f) {
+				if (Mathf.Abs (_touch_pos.x - Android_dialog_button [2].transform.position.x) < 0.4f) {
 					// OK opens the store page, then records and saves the answer just like Never.
 					Application.OpenURL ("market://details?id=com.PrisaNex.NightyNight");
 					Destroy (Android_dialog);
