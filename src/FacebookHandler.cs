@@ -28,7 +28,7 @@ public class FacebookHandler : MonoBehaviour {
       if (Main.score == 1000) {
         imageUri = new Uri("https://drive.google.com/uc?authuser=0&id=YOUR_SUCCESS_IMAGE_FILE_ID&export=download");
         if (Application.systemLanguage == SystemLanguage.Korean) {
-          caption2 = caption2 = "휴! 늦기 전에 화장실에 도착할 수 있었어요 :D\n토일렛 러쉬에 도전해 보실래요?\n\nhttps://game-link.example/toiletrush";
+          caption2 = "휴! 늦기 전에 화장실에 도착할 수 있었어요 :D\n토일렛 러쉬에 도전해 보실래요?\n\nhttps://game-link.example/toiletrush";
         } else {
           caption2 = "Phew! I've reached toilet before it's too late :D\nWill you challenge Toilet Rush?\n\nhttps://game-link.example/toiletrush";
         }

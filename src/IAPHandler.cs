@@ -307,7 +307,6 @@ public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) {
 public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) {
   // A product purchase attempt did not succeed.
   Main.trigger1 = true;
-  Main.trigger1 = true;
   if (Application.systemLanguage == SystemLanguage.Korean) {
     Main.message = "구매에 실패하였습니다.";
   }else {

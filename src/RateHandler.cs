@@ -53,7 +53,7 @@ public class RateHandler : MonoBehaviour {
 		Android_dialog.transform.localScale = Scale;
 		Scale.x = 0.00f;
 		// z layering: shadow at -19.1, panel at -19.2 and all text at -19.3.
-		Scale.y = Camera.main.transform.position.y + 0;
+		Scale.y = Camera.main.transform.position.y;
 		Scale.z = -19.2f;
 		Android_dialog.transform.position = Scale;
 
